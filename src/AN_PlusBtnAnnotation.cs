@@ -1,0 +1,8 @@
+/// <summary>
+/// Explicit values 0 to 2; NONE is the enum default.
+/// </summary>
+public enum AN_PlusBtnAnnotation {
+	ANNOTATION_NONE = 0,
+	ANNOTATION_BUBBLE = 1,
+	ANNOTATION_INLINE = 2
+}
