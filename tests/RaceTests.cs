@@ -90,6 +90,7 @@ public class RaceTests
 		Assert.Equal(-8f, At("moveButtons").localPosition.y, 3);
 		Assert.Matches("^[1-9][0-9]s$", Text("result3"));
 		Assert.Equal(score + 100, Pref("SCORE"));
+		Assert.Equal(420f, At("gifts").position.x, 3);
 	}
 
 	[Fact]

@@ -35,13 +35,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The object's root is kept when another level loads.
+		/// The game object's root is kept when another level loads.
 		/// </summary>
-		public static void DontDestroyOnLoad(Object o)
-		{
-			GameObject g = o as GameObject ?? (o as Component)?.gameObject;
-			g.transform.Root().gameObject.kept = true;
-		}
+		public static void DontDestroyOnLoad(Object o) => ((GameObject)o).transform.Root().gameObject.kept = true;
 	}
 
 	public class GameObject : Object
