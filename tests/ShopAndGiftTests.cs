@@ -4,9 +4,6 @@ using static Player;
 
 public class ShopAndGiftTests
 {
-	private static readonly (string, int)[] TwoCarsOwned =
-		{ ("UNLOCK0", 1), ("UNLOCK1", 0), ("UNLOCK2", 1), ("UNLOCK3", 0), ("UNLOCK4", 0), ("CAR", 0) };
-
 	private static void Enter(string button, params (string key, int value)[] saved)
 	{
 		Launch(saved);
@@ -16,26 +13,27 @@ public class ShopAndGiftTests
 	[Fact]
 	public void ShopBrowsesTheCarsAndSelectsOwnedOnes()
 	{
-		Enter("click DoShop", TwoCarsOwned);
-		Assert.True(Shown("carImage0"));
+		Enter("click DoShop", ("UNLOCK0", 1), ("UNLOCK1", 0), ("UNLOCK2", 1), ("UNLOCK3", 0), ("UNLOCK4", 0), ("CAR", 4));
+		Assert.True(Shown("carImage4"));
 		Assert.Equal("GO!", Text("unlockStat"));
-		Assert.False(Shown("leftBtn"));
-		Assert.True(Shown("rightBtn"));
+		Assert.True(Shown("leftBtn"));
+		Assert.False(Shown("rightBtn"));
 
-		string[] stats = { "600", "GO!", "1800", "REMOVE ADS" };
-		for (int car = 1; car <= 4; car++)
+		string[] stats = { "GO!", "600", "GO!", "1800" };
+		for (int car = 3; car >= 0; car--)
 		{
-			Type("click DoIncreaseCar");
-			Assert.Equal(stats[car - 1], Text("unlockStat"));
+			Type("click DoDecreaseCar");
+			Assert.Equal(stats[car], Text("unlockStat"));
 			Assert.True(Shown("carImage" + car));
-			Assert.False(Shown("carImage" + (car - 1)));
+			Assert.False(Shown("carImage" + (car + 1)));
 		}
+		Assert.False(Shown("leftBtn"));
+		Assert.Equal(0, Pref("CAR"));
+
+		Type("click DoIncreaseCar", "click DoIncreaseCar", "click DoIncreaseCar", "click DoIncreaseCar");
+		Assert.Equal("REMOVE ADS", Text("unlockStat"));
 		Assert.False(Shown("rightBtn"));
 		Assert.Equal(2, Pref("CAR"));
-
-		Type("click DoDecreaseCar", "click DoDecreaseCar", "click DoDecreaseCar");
-		Assert.Equal("600", Text("unlockStat"));
-		Assert.True(Shown("leftBtn"));
 	}
 
 	[Fact]
@@ -64,7 +62,7 @@ public class ShopAndGiftTests
 	[Fact]
 	public void ShopDrivesAnOwnedCarOnTheChosenStage()
 	{
-		Enter("click DoShop", TwoCarsOwned);
+		Enter("click DoShop", ("UNLOCK0", 1), ("UNLOCK2", 1), ("CAR", 0));
 		Type("click DoIncreaseCar", "click DoIncreaseCar", "click DoChooseCar", "frames 2");
 		Assert.Equal(2, Pref("CAR"));
 		Assert.Equal("Race0", Host.SceneName);
