@@ -172,7 +172,6 @@ public static class Scenes
 		Camera camera = MainCamera();
 		camera.gameObject.AddComponent<SmoothFollow2D>().target = bodies;
 		game.moveButtons.transform.parent = camera.transform;
-		game.moveButtons.transform.localPosition = new Vector3(0f, 0f, 10f);
 		MoveController pedals = Wire(game.moveButtons.AddComponent<MoveController>());
 		Pedal("Gas", 7f, pedals.gas, pedals.gas1, game.moveButtons.transform);
 		Pedal("Brake", -7f, pedals.brake, pedals.brake1, game.moveButtons.transform);

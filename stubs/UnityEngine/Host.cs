@@ -13,7 +13,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Game time of one frame before Time.timeScale.
 		/// </summary>
-		public const float FrameTime = 0.02f;
+		private const float FrameTime = 0.02f;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		private static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
