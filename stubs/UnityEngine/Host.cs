@@ -78,22 +78,22 @@ namespace UnityEngine
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 
-			foreach (MonoBehaviour b in Behaviours().Where(b => !b.awoken))
+			foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => !b.awoken))
 			{
 				b.awoken = true;
 				Send(b, "Awake");
 			}
-			foreach (MonoBehaviour b in Behaviours().Where(b => b.awoken && !b.started))
+			foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => b.awoken && !b.started))
 			{
 				b.started = true;
 				Send(b, "Start");
 			}
 			if (Time.timeScale > 0f)
 			{
-				foreach (MonoBehaviour b in Behaviours().Where(b => b.started)) Send(b, "FixedUpdate");
+				foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => b.started)) Send(b, "FixedUpdate");
 				PhysicsStep();
 			}
-			foreach (MonoBehaviour b in Behaviours().Where(b => b.started)) Send(b, "Update");
+			foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => b.started)) Send(b, "Update");
 
 			Resume(false);
 			Resume(true);
@@ -103,8 +103,11 @@ namespace UnityEngine
 			if (pendingLevel >= 0) LoadLevel();
 		}
 
-		private static List<MonoBehaviour> Behaviours() =>
-			objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+		/// <summary>
+		/// The components of type T on live objects active in the hierarchy, in creation order.
+		/// </summary>
+		internal static List<T> Active<T>() =>
+			objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
 
 		/// <summary>
 		/// Calls a message method, private or public, if the script has it and is live and active.
@@ -173,7 +176,7 @@ namespace UnityEngine
 		/// </summary>
 		private static void PhysicsStep()
 		{
-			foreach (Rigidbody2D body in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()).ToList())
+			foreach (Rigidbody2D body in Active<Rigidbody2D>())
 			{
 				WheelJoint2D[] joints = body.gameObject.GetComponents<WheelJoint2D>();
 				if (joints.Length > 0)
@@ -183,7 +186,7 @@ namespace UnityEngine
 				body.transform.position += (Vector3)body.velocity * Time.deltaTime;
 			}
 
-			List<Collider2D> active = ActiveColliders().ToList();
+			List<Collider2D> active = Active<Collider2D>();
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			List<(Collider2D, Collider2D)> entered = new List<(Collider2D, Collider2D)>();
 			for (int i = 0; i < active.Count; i++)
@@ -205,9 +208,6 @@ namespace UnityEngine
 				foreach (MonoBehaviour m in b.gameObject.GetComponents<MonoBehaviour>()) Send(m, "OnCollisionEnter2D", new Collision2D(a.gameObject));
 			}
 		}
-
-		internal static IEnumerable<Collider2D> ActiveColliders() =>
-			objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider2D>());
 
 		/// <summary>
 		/// Destroys every object not kept by DontDestroyOnLoad, then builds the pending scene.

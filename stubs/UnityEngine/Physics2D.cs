@@ -16,7 +16,7 @@ namespace UnityEngine
 		/// <summary>
 		/// The first active camera.
 		/// </summary>
-		public static Camera main => Host.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+		public static Camera main => Host.Active<Camera>().FirstOrDefault();
 
 		public Vector3 WorldToViewportPoint(Vector3 p)
 		{
@@ -101,6 +101,6 @@ namespace UnityEngine
 		/// zero direction only).
 		/// </summary>
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) =>
-			Host.ActiveColliders().Where(c => c.Contains(origin)).Select(c => new RaycastHit2D { collider = c }).ToArray();
+			Host.Active<Collider2D>().Where(c => c.Contains(origin)).Select(c => new RaycastHit2D { collider = c }).ToArray();
 	}
 }
