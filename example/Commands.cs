@@ -1,5 +1,5 @@
-// The typed commands of the example: frames, keys, the pointer, a swipe, UI button taps, and what is
-// on screen and saved (see README).
+// The typed commands of the example: frames, keys, the pointer, a swipe, UI button taps, a tap on
+// the next ad, and what is on screen and saved (see README).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -28,6 +28,7 @@ public static class Commands
 			case "lift": Input.SetPointer(false, Input.mousePosition); break;
 			case "swipe": Swipe(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 			case "click": Click(words[1], words.Length > 2 ? words[2] : null); break;
+			case "tapad": StartApp.StartAppWrapper.tapsNextAd = true; break;
 			case "show": Show(); break;
 			case "prefs":
 				foreach (var pref in PlayerPrefs.All) Console.WriteLine(pref.Key + " " + pref.Value);

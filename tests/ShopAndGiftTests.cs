@@ -120,15 +120,11 @@ public class ShopAndGiftTests
 	public void GiftVideosPayFifteenEachAndAnAdClickTen()
 	{
 		Enter("click DoMore", ("SCORE", 40));
-		Type("click DoVideoAds", "frames 1");
-		Assert.Equal("55", Text("money"));
+		Type("tapad", "click DoVideoAds", "frames 1");
+		Assert.Equal("65", Text("money"));
 		Assert.True(Playing("sound"));
 		Type("click DoVideoAds", "frames 1");
-		Assert.Equal(70, Pref("SCORE"));
-
-		new GiftController.AdDisplayListenerImplementation().adClicked();
-		Type("frames 1");
-		Assert.Equal("80", Text("money"));
+		Assert.Equal(80, Pref("SCORE"));
 	}
 
 	[Fact]
