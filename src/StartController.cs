@@ -260,7 +260,11 @@ public class StartController : MonoBehaviour
         {
             StartCoroutine("IncreaseMap");
         }
+    }
 
+    // GUI calls work only inside OnGUI, so the signed-in player's details are drawn here.
+    void OnGUI()
+    {
         if (UM_GameServiceManager.instance.player != null)
         {
             GUI.Label(new Rect(100, 10, Screen.width, 40), "ID: " + UM_GameServiceManager.instance.player.PlayerId);
@@ -518,11 +522,11 @@ public class StartController : MonoBehaviour
     {
         // No balance check is made here, so this must only be reachable from dialogUnlock, which
         // opens only when score >= price.
+        // A tap while the dialog still grows is ignored, so the price is paid once and it closes.
+        if (wait) return;
         PlayerPrefs.SetInt("SCORE", PlayerPrefs.GetInt("SCORE") - mapPrice[mapId]);
         PlayerPrefs.SetInt("MAP" + mapId.ToString(), 1);
         PlayerPrefs.SetInt("MAP", mapId);
-        // The dialog closes only if no animation is running, because DoHideDialogUnlock returns
-        // early while wait is set.
         DoHideDialogUnlock();
         mapLock.SetActive(false);
         priceInfo[mapId].SetActive(false);

@@ -21,6 +21,10 @@ public class StartMenuTests
 		Assert.Equal(1, Pref("MAP1"));
 		Assert.Equal(1, Lines("Banner 1 shown"));
 		Assert.DoesNotContain("Banner 2", Printed.ToString());
+
+		UM_GameServiceManager.instance.SignIn(new UM_Player("7", "Ann"));
+		Type("key RightArrow", "frames 10");
+		Assert.Equal(0f, At("map1").position.x, 3);
 	}
 
 	[Fact]

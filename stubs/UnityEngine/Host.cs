@@ -70,7 +70,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// One frame: Awake, Start, FixedUpdate and a physics step while time runs, Update, the
-		/// coroutines, then a pending level load.
+		/// coroutines with OnGUI before those waiting for the end of frame, then a pending level load.
 		/// </summary>
 		public static void Frame()
 		{
@@ -96,6 +96,9 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => b.started)) Send(b, "Update");
 
 			Resume(false);
+			GUI.inOnGUI = true;
+			foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => b.started)) Send(b, "OnGUI");
+			GUI.inOnGUI = false;
 			Resume(true);
 			Input.EndFrame();
 			objects.RemoveAll(o => o.destroyed);

@@ -173,14 +173,20 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>
+	/// Draws nothing, but as in Unity its calls are refused outside the host's OnGUI pass.
+	/// </summary>
 	public static class GUI
 	{
-		public static void Label(Rect position, string text)
-		{
-		}
+		internal static bool inOnGUI;
 
-		public static void DrawTexture(Rect position, Texture image)
+		public static void Label(Rect position, string text) => Check();
+
+		public static void DrawTexture(Rect position, Texture image) => Check();
+
+		private static void Check()
 		{
+			if (!inOnGUI) throw new ArgumentException("You can only call GUI functions from inside OnGUI.");
 		}
 	}
 }
