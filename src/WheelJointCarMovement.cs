@@ -52,8 +52,7 @@ public class WheelJointCarMovement : MonoBehaviour
         {
             // Only the last hit in the array is checked for the Gas or Brake tag.
             RaycastHit2D[] hits = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
-            int l = hits.Length;
-            l--;
+            int l = hits.Length - 1;
 
             if (l >= 0 && hits[l].collider != null && hits[l].collider.tag == "Gas")
             {

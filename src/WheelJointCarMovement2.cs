@@ -50,8 +50,7 @@ public class WheelJointCarMovement2 : MonoBehaviour
         if (Input.GetMouseButton(0))
         {
             RaycastHit2D[] hits = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
-            int l = hits.Length;
-            l--;
+            int l = hits.Length - 1;
 
             if (l >= 0 && hits[l].collider != null && hits[l].collider.tag == "Gas")
             {
