@@ -8,7 +8,7 @@ public class SmoothFollow2D : MonoBehaviour
 
 	#region variable
 
-	private int i;
+	private int carId;
 	private Vector3 velocity = Vector3.zero;
 	public Transform[] target = new Transform[4];
 
@@ -18,16 +18,16 @@ public class SmoothFollow2D : MonoBehaviour
 	void Start ()
 	{
 		// Index of the car picked in the garage; target must have an entry for it.
-		i = PlayerPrefs.GetInt ("CAR");
+		carId = PlayerPrefs.GetInt ("CAR");
 	}
 
 	// Update is called once per frame
 	void Update ()
 	{
-		if (target [i]) {
+		if (target [carId]) {
 
-			Vector3 point = camera.WorldToViewportPoint (target [i].position); 
-			Vector3 delta = target [i].position - camera.ViewportToWorldPoint (new Vector3 (0.2f, 0.5f, point.z));
+			Vector3 point = camera.WorldToViewportPoint (target [carId].position); 
+			Vector3 delta = target [carId].position - camera.ViewportToWorldPoint (new Vector3 (0.2f, 0.5f, point.z));
 			Vector3 destination = transform.position + delta;
 			// With a smooth time of 0 the camera jumps straight to the destination.
 			transform.position = Vector3.SmoothDamp (transform.position, destination, ref velocity, 0f);
